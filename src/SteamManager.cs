@@ -1,0 +1,11 @@
+using UnityEngine;
+using Steamworks;
+
+[DisallowMultipleComponent]
+public class SteamManager : MonoBehaviour
+{
+    /// <summary>
+    /// Always reports not initialised.
+    /// </summary>
+    public static bool Initialized => false;
+}

@@ -177,7 +177,8 @@ public class MainPlayer : MonoListener
         toastPlayer.transform.parent = null;
         toastPlayer.transform.position = toastVisual.transform.position;
         toastPlayer.LaunchUp();
-        toastPlayer.UpdateDirectionByMainPlayer(animation.visualTF.forward);
+        // The facing is the flip in the rotation visual's scale, so it is read with that scale.
+        toastPlayer.UpdateDirectionByMainPlayer(animation.visualRotationTF.TransformVector(Vector3.forward));
         animation.SkipRotation();
         OnDisAssembled();
         UEvent.Dispatch(GameEvent.应用选择吐司);

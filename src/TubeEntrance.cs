@@ -1,0 +1,7 @@
+using UnityEngine;
+using Dreamteck.Splines;
+
+public class TubeEntrance : MonoBehaviour
+{
+    public SplineComputer spline;
+}

@@ -44,7 +44,7 @@ namespace Aya.Events
             listeners.RemoveAll(l => l.listener.gameObject.destroyed);
             foreach (var (listener, method, listened) in listeners.ToList())
             {
-                if (!listened.Equals(type) || listener.gameObject.destroyed) continue;
+                if (!listened.Equals(type)) continue;
                 if (listener.ListenOnlyActive && !listener.isActiveAndEnabled) continue;
                 method.Invoke(listener, args.Take(method.GetParameters().Length).ToArray());
             }

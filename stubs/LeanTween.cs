@@ -126,9 +126,7 @@ public class LTDescr
             if (completeOnRepeat) onComplete?.Invoke();
             return;
         }
-        done = true;
-        LeanTween.tweens.Remove(this);
-        onComplete?.Invoke();
+        Complete();
     }
 
     // Jumps to the end value and completes.
@@ -136,6 +134,11 @@ public class LTDescr
     {
         Begin();
         Apply(pingPong ? 0 : 1);
+        Complete();
+    }
+
+    void Complete()
+    {
         done = true;
         LeanTween.tweens.Remove(this);
         onComplete?.Invoke();

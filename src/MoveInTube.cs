@@ -40,9 +40,7 @@ public class MoveInTube : MonoListener
 
     void Update()
     {
-        var v2 = input.direction;
-        var v1 = transform.forward;
-        var dotV = Vector3.Dot(v2, v1);
+        var dotV = Vector3.Dot(input.direction, transform.forward);
 
         // Input within dotTH of perpendicular is ignored so sideways input does not creep.
         if (dotV > dotTH)

@@ -219,8 +219,8 @@ public class MainPlayer : MonoListener
     {
         // Dot near 1 means the contact normal points almost straight up (within about 11 degrees),
         // so walls and ceilings don't count as landing.
-        var angle = Vector3.Dot(other.GetContact(0).normal, Vector3.up);
-        if(angle > 0.98f)
+        var upDot = Vector3.Dot(other.GetContact(0).normal, Vector3.up);
+        if(upDot > 0.98f)
         {
             OnLanded();
         }

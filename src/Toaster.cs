@@ -79,8 +79,8 @@ public class Toaster : MonoBehaviour
         // Arrival time at speed launchSpeed, scaled by sensor distance over target distance; e.g.
         // target 10, speed 5, sensor 4 gives 2 x 0.4 = 0.8 seconds.
         var time = desDistance / launchSpeed;
-        var posDel = sensorDistance / desDistance;
-        return time * posDel;
+        var distanceRatio = sensorDistance / desDistance;
+        return time * distanceRatio;
     }
 
     void DelayTriggerSensor()
@@ -98,7 +98,7 @@ public class Toaster : MonoBehaviour
         rayCast.CastOne(rayCast.transform.position, rayCast.transform.forward);
 
         // Assumes the ray hit something.
-        if (rayCast.hitResult[0].transform.TryGetComponent(out Toaster t))
+        if (rayCast.hitResult[0].transform.TryGetComponent(out Toaster _))
         {
             hitToaster = true;
         }
